@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Camera))]
+public class CameraScaler : MonoBehaviour {
+
+    void Start()
+    {
+        Camera camera = GetComponent<Camera>();
+        float screenRatio = 1.33f * Screen.height/Screen.width/2.0f;
+        camera.orthographicSize = screenRatio;
+    }
+}

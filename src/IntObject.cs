@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class IntObject {
+    public int IntValue
+    {
+        get;
+        set;
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ItemManager : MonoBehaviour {
+
+	public enum ItemType {
+		TREASURE,
+		FREEZE_GUN,
+		SPAWNING_INTERRUPTER,
+	}
+	
+
+	public void AddItem(ItemType type) {
+
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class StringObject {
+    public string StringValue
+    {
+        get;
+        set;
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using AnimationOrTween;
+
+public class UIToggleButton : UICheckbox {
+
+    public int UniqueId = 0;
+    ToggleButtonGroup mGroup;
+
+	// Use this for initialization
+	void OnEnable () {
+        if (base.transform.parent != null)
+            mGroup = base.transform.parent.GetComponent<ToggleButtonGroup>();
+	}
+
+    void OnClick ()
+    {
+        if (enabled == false || isChecked == true)
+            return;
+
+        isChecked = true;
+        if (mGroup != null)
+        {
+            mGroup.Refresh(this);
+        }
+    }
+}
