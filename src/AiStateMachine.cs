@@ -30,7 +30,7 @@ public class AiStateMachine : MonoBehaviour
 
 	private void Update()
 	{
-		if (GameManager.Instance.State != GameState.PLAYING)
+		if (GameManager.Instance.State != GameManager.GameState.RUNNING)
 			return;
 
 		AiStateEnum stateName = mCurrentState.OnUpdate(Holder);

@@ -106,7 +106,7 @@ public class EnemyManager : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (GameManager.Instance.State != GameManager.GameState.PLAYING)
+        if (GameManager.Instance.State != GameManager.GameState.RUNNING)
         {
             return;
         }

@@ -2,7 +2,7 @@
  * Main in-game info panel: when shown, it opens the center, bottom-left and top-right sub-panels,
  * and it keeps the timer, reward and warning displays current. Most values arrive as GameManager
  * events, registered in Awake and removed in OnDestroy. The timer is the exception: Update polls
- * it every frame while the state is START. A change in reward per second also makes its label
+ * it every frame while the state is RUNNING. A change in reward per second also makes its label
  * pulse through two chained tweens.
  */
 using UnityEngine;
@@ -120,7 +120,7 @@ public class GameInfoPanel : UIBasePanel
     
     void Update()
     {
-        if (GameManager.Instance.State != GameManager.GameState.START)
+        if (GameManager.Instance.State != GameManager.GameState.RUNNING)
         {
             return;
         }

@@ -206,8 +206,8 @@ public partial class MazeControlMenu : MonoBehaviour
             }
             else if (ButtonName.Equals("map"))
             {
-                // The map opens only while the state is START.
-                if (GameManager.Instance.State != GameManager.GameState.START)
+                // The map opens only while the state is RUNNING.
+                if (GameManager.Instance.State != GameManager.GameState.RUNNING)
                     return;
 
                 GameManager.Instance.SendMessage(GameEvent.PRE_GAME_SHOW_IN_GAME_MAP);

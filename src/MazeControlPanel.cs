@@ -305,7 +305,7 @@ public class MazeControlPanel : UIBasePanel
         mCooldownLabelTimer = AlarmTimer.GetTimer(RushCooldownLabel.gameObject);
         // The label timer covers the full cycle, so its countdown reaches zero when the button
         // unlocks.
-        mCooldownLabelTimer.StartTimer(RUSH_COOL_DOWN, OnRushTimeTick);
+        mCooldownLabelTimer.StartTimer(RUSH_COOL_DOWN, OnRushTimeTick, null);
     }
 
     /// <summary>
@@ -351,7 +351,7 @@ public class MazeControlPanel : UIBasePanel
         );
 
         mCooldownLabelTimer = AlarmTimer.GetTimer(RushCooldownLabel.gameObject);
-        mCooldownLabelTimer.StartTimer(HIDE_COOL_DOWN, OnRushTimeTick);
+        mCooldownLabelTimer.StartTimer(HIDE_COOL_DOWN, OnRushTimeTick, null);
     }
 
     void SetImage(UIImageButton button, string spriteName)

@@ -37,7 +37,7 @@ public class RewardManager : MonoBehaviour {
 	}
 
 	void Update () {
-		if (GameManager.Instance.State != GameState.PLAYING) {
+		if (GameManager.Instance.State != GameManager.GameState.RUNNING) {
 			return;
 		}
 		
