@@ -42,6 +42,11 @@ public class EnemyManager : MonoBehaviour
     private int mTargetByEnemyTime;
 
     /// <summary>
+    /// The spawns asked for since the last clear; a hunter joins Enemies only when its delay ends.
+    /// </summary>
+    private int mSpawnCount;
+
+    /// <summary>
     /// Gets or sets the chasing enemy count.
     /// </summary>
     /// <value>The chasing enemy count.</value>
@@ -171,7 +176,7 @@ public class EnemyManager : MonoBehaviour
             return;
         }
 
-        var count = this.Enemies.Count;
+        var count = this.mSpawnCount++;
         var spot = spawnSpots[count % spawnSpots.Count];
         spot.Open();
         AlarmTimer.GetTimer(spot.gameObject).StartTimer(SPAWN_DELAY, () =>
@@ -194,6 +199,7 @@ public class EnemyManager : MonoBehaviour
         }
 
         this.Enemies.Clear();
+        this.mSpawnCount = 0;
         this.ChasingEnemyCount = 0;
     }
 

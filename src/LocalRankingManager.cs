@@ -118,8 +118,8 @@ public class LocalRankingManager
 		List<RankData> currentRecords = GetAllRecords(level);
 		RankData worstRecord = currentRecords[MAX_RECORD_PER_STAGE - 1];
 		
-		// no record or found a new high score
-		if (worstRecord.ScoreValue < 0.0f || score < worstRecord.ScoreValue)
+		// a free slot, or a score better than the worst one kept, which it replaces
+		if (worstRecord.ScoreValue < 0.0f || score > worstRecord.ScoreValue)
 		{
             DateTime currentTime = DateTime.Now;
             PlayerPrefs.SetString(GetDateKey(level, worstRecord.Slot), currentTime.ToString("yyyy/MM/dd"));
