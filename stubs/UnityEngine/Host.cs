@@ -27,15 +27,19 @@ namespace UnityEngine
 
         private static string sResourcesPath;
 
-        /// <summary>The folder Resources.Load reads: src/Resources, found above the program's folder.</summary>
+        /// <summary>The folder Resources.Load reads: src/Resources, found above the program's
+        /// folder or the current one.</summary>
         public static string ResourcesPath
         {
             get
             {
-                for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); sResourcesPath == null && dir != null; dir = dir.Parent)
+                foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
                 {
-                    string candidate = Path.Combine(dir.FullName, "src", "Resources");
-                    sResourcesPath = Directory.Exists(candidate) ? candidate : null;
+                    for (DirectoryInfo dir = new DirectoryInfo(start); sResourcesPath == null && dir != null; dir = dir.Parent)
+                    {
+                        string candidate = Path.Combine(dir.FullName, "src", "Resources");
+                        sResourcesPath = Directory.Exists(candidate) ? candidate : null;
+                    }
                 }
                 return sResourcesPath;
             }
@@ -46,6 +50,8 @@ namespace UnityEngine
         private static readonly List<Object> sPendingDestroy = new List<Object>();
         private static readonly Dictionary<(Type, string), MethodInfo> sMethods = new Dictionary<(Type, string), MethodInfo>();
         private static string sPendingLevel;
+        // A touch or hover from the player, delivered in the next frame after its Starts, as NGUI does.
+        private static Action sPendingInput;
 
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static bool mouseHeld;
@@ -73,6 +79,7 @@ namespace UnityEngine
             sComponents.Clear();
             sPendingDestroy.Clear();
             sPendingLevel = null;
+            sPendingInput = null;
             keysDown.Clear();
             mouseHeld = false;
             guiClick = null;
@@ -223,6 +230,9 @@ namespace UnityEngine
                     Call(c, "Start", null);
                 }
             }
+            Action input = sPendingInput;
+            sPendingInput = null;
+            input?.Invoke();
             RunAll("Update");
             RunAll("LateUpdate");
             guiClicked = false;
@@ -396,7 +406,7 @@ namespace UnityEngine
                     {
                         Out.WriteLine("no active object: " + rest);
                     }
-                    Hover?.Invoke(hovered);
+                    sPendingInput = () => Hover?.Invoke(hovered);
                     break;
                 case "key":
                     keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
@@ -427,10 +437,13 @@ namespace UnityEngine
                 Out.WriteLine(named.Count == 0 ? "no active object: " + name : "not touchable (no enabled collider): " + name);
                 return;
             }
-            for (int i = 0; i < events.Length; i += 2)
+            sPendingInput = () =>
             {
-                target.SendMessage((string)events[i], events[i + 1]);
-            }
+                for (int i = 0; i < events.Length; i += 2)
+                {
+                    target.SendMessage((string)events[i], events[i + 1]);
+                }
+            };
         }
 
         /// <summary>Prints the screen in words: widgets, then every actor's place and facing.</summary>
