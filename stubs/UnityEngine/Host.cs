@@ -65,17 +65,15 @@ namespace UnityEngine
 
         internal static void Register(Component component) { sComponents.Add(component); }
 
-        /// <summary>Empties the scene and restarts time; tests begin with it.</summary>
+        /// <summary>Drops the whole scene without callbacks and restarts time; tests begin with it.</summary>
         public static void Reset()
         {
-            while (objects.Count > 0)
+            foreach (GameObject go in objects)
             {
-                foreach (GameObject go in objects.Where(o => o.transform.parent == null).Reverse().ToList())
-                {
-                    DestroyNow(go);
-                }
-                objects.RemoveAll(o => o.destroyed);
+                go.destroyed = true;
+                go.components.ForEach(c => c.destroyed = true);
             }
+            objects.Clear();
             sComponents.Clear();
             sPendingDestroy.Clear();
             sPendingLevel = null;
