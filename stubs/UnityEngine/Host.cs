@@ -444,10 +444,12 @@ namespace UnityEngine
             };
         }
 
-        /// <summary>Prints the screen in words: widgets, then every actor's place and facing.</summary>
+        /// <summary>Prints the screen in words: the cameras drawing, the widgets, every actor's
+        /// place and facing, and the loose objects drawn in the world (markers).</summary>
         private static void Look()
         {
-            Out.WriteLine("--- " + Time.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " s");
+            Out.WriteLine("--- " + Time.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " s, cameras: "
+                + string.Join(", ", Camera.allCameras.OrderBy(c => c.depth).Select(c => c.name)));
             foreach (GameObject go in Objects.Where(o => o.activeInHierarchy))
             {
                 foreach (Component c in go.components)
@@ -463,6 +465,10 @@ namespace UnityEngine
             {
                 int facing = (int)Math.Round(go.transform.eulerAngles.y / 90f) % 4;
                 Out.WriteLine("actor " + go.name + " at " + go.transform.position + " facing " + "NESW"[facing]);
+            }
+            foreach (GameObject go in Objects.Where(o => o.activeInHierarchy && o.transform.parent == null && o.renderer != null))
+            {
+                Out.WriteLine("object " + go.name + " at " + go.transform.position);
             }
         }
 
