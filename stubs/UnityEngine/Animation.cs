@@ -22,6 +22,17 @@ namespace UnityEngine
 
         public bool GetBool(string name) { return mBools.TryGetValue(name, out bool value) && value; }
 
+        internal IEnumerable<string> TrueBools()
+        {
+            foreach (KeyValuePair<string, bool> pair in mBools)
+            {
+                if (pair.Value)
+                {
+                    yield return pair.Key;
+                }
+            }
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 
         /// <summary>A stable hash of the name (FNV-1a), never 0.</summary>

@@ -445,7 +445,7 @@ namespace UnityEngine
         }
 
         /// <summary>Prints the screen in words: the cameras drawing, the widgets, every actor's
-        /// place and facing, and the loose objects drawn in the world (markers).</summary>
+        /// place, facing and animation flags, and the loose objects drawn in the world (markers).</summary>
         private static void Look()
         {
             Out.WriteLine("--- " + Time.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " s, cameras: "
@@ -464,7 +464,8 @@ namespace UnityEngine
             foreach (GameObject go in Objects.Where(o => o.activeInHierarchy && o.GetComponent<Animator>() != null))
             {
                 int facing = (int)Math.Round(go.transform.eulerAngles.y / 90f) % 4;
-                Out.WriteLine("actor " + go.name + " at " + go.transform.position + " facing " + "NESW"[facing]);
+                string states = string.Join(" ", go.GetComponent<Animator>().TrueBools());
+                Out.WriteLine("actor " + go.name + " at " + go.transform.position + " facing " + "NESW"[facing] + (states.Length > 0 ? " (" + states + ")" : ""));
             }
             foreach (GameObject go in Objects.Where(o => o.activeInHierarchy && o.transform.parent == null && o.renderer != null))
             {
