@@ -25,9 +25,6 @@ public abstract class UITweener : MonoBehaviour
     private float mFactor;
     private float mDirection = 1f;
 
-    /// <summary>How far along the tween is, from 0 to 1, before easing.</summary>
-    public float factor { get { return mFactor; } }
-
     void Update()
     {
         float step = duration > 0f ? Time.unscaledDeltaTime / duration : 1f;
@@ -59,12 +56,12 @@ public abstract class UITweener : MonoBehaviour
         else if (mFactor >= 1f)
         {
             mFactor = 1f;
-            Sample(1f);
+            OnUpdate(1f);
             Finish();
             return;
         }
 
-        Sample(mFactor);
+        OnUpdate(Ease(mFactor));
     }
 
     // The receiver and the message are read before the call-back runs, and the tween is switched
@@ -79,12 +76,6 @@ public abstract class UITweener : MonoBehaviour
         {
             receiver.SendMessage(message, this);
         }
-    }
-
-    /// <summary>Puts the value where the tween is at factor t (0 to 1), eased by its method.</summary>
-    public void Sample(float t)
-    {
-        OnUpdate(Ease(t));
     }
 
     private float Ease(float t)
@@ -119,11 +110,6 @@ public abstract class UITweener : MonoBehaviour
         tweener.enabled = true;
         return tween;
     }
-
-    protected static float Lerp(float a, float b, float t)
-    {
-        return a + (b - a) * t;
-    }
 }
 
 /// <summary>Moves the object's local position.</summary>
@@ -140,7 +126,7 @@ public class TweenPosition : UITweener
 
     protected override void OnUpdate(float factor)
     {
-        position = new Vector3(Lerp(from.x, to.x, factor), Lerp(from.y, to.y, factor), Lerp(from.z, to.z, factor));
+        position = Vector3.Lerp(from, to, factor);
     }
 
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
@@ -166,7 +152,7 @@ public class TweenScale : UITweener
 
     protected override void OnUpdate(float factor)
     {
-        scale = new Vector3(Lerp(from.x, to.x, factor), Lerp(from.y, to.y, factor), Lerp(from.z, to.z, factor));
+        scale = Vector3.Lerp(from, to, factor);
     }
 
     public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
@@ -184,32 +170,21 @@ public class TweenAlpha : UITweener
     public float from = 1f;
     public float to = 1f;
 
-    // Kept for an object without a widget, so the value still reads back.
-    private float mAlpha = 1f;
-
     public float alpha
     {
-        get
-        {
-            UIWidget widget = GetComponent<UIWidget>();
-            return widget != null ? widget.color.a : mAlpha;
-        }
+        get { return GetComponent<UIWidget>().color.a; }
         set
         {
-            mAlpha = value;
             UIWidget widget = GetComponent<UIWidget>();
-            if (widget != null)
-            {
-                Color c = widget.color;
-                c.a = value;
-                widget.color = c;
-            }
+            Color c = widget.color;
+            c.a = value;
+            widget.color = c;
         }
     }
 
     protected override void OnUpdate(float factor)
     {
-        alpha = Lerp(from, to, factor);
+        alpha = from + (to - from) * factor;
     }
 
     public static TweenAlpha Begin(GameObject go, float duration, float alpha)
@@ -227,31 +202,15 @@ public class TweenColor : UITweener
     public Color from = Color.white;
     public Color to = Color.white;
 
-    // Kept for an object without a widget, so the value still reads back.
-    private Color mColor = Color.white;
-
     public Color color
     {
-        get
-        {
-            UIWidget widget = GetComponent<UIWidget>();
-            return widget != null ? widget.color : mColor;
-        }
-        set
-        {
-            mColor = value;
-            UIWidget widget = GetComponent<UIWidget>();
-            if (widget != null)
-            {
-                widget.color = value;
-            }
-        }
+        get { return GetComponent<UIWidget>().color; }
+        set { GetComponent<UIWidget>().color = value; }
     }
 
     protected override void OnUpdate(float factor)
     {
-        color = new Color(Lerp(from.r, to.r, factor), Lerp(from.g, to.g, factor),
-            Lerp(from.b, to.b, factor), Lerp(from.a, to.a, factor));
+        color = Color.Lerp(from, to, factor);
     }
 
     public static TweenColor Begin(GameObject go, float duration, Color color)
