@@ -536,7 +536,7 @@ namespace UnityEngine
                 bool standIn = t.Assembly == typeof(Host).Assembly || t.Assembly.GetName().Name == "NGUI";
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || !(standIn || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || !(standIn || f.IsPublic || f.IsDefined(typeof(SerializeField))))
                     {
                         continue;
                     }
