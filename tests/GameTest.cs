@@ -14,6 +14,7 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "maze-tests", Guid.NewGuid() + ".json"));
         Host.Reset();
         Host.Out = Output;
