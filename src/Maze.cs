@@ -75,6 +75,8 @@ public class Maze : MonoBehaviour {
 	}
 
 	public void InitMazeData() {
+		// The loader adds every node open and blocks walls and obstacles afterwards.
+		mMovableNodes.RemoveAll (node => node.IsBlocked);
 		for (int i = 0; i < Nodes.Count; i++) {
 			if (Nodes[i].IsBlocked) {
 				continue;
