@@ -189,10 +189,11 @@ namespace UnityEngine
                 ParameterInfo[] parameters = method.GetParameters();
                 method.Invoke(c, parameters.Length == 0 ? null : new[] { arg ?? Default(parameters[0].ParameterType) });
             }
-            catch (TargetInvocationException e)
+            catch (Exception e) when (e is TargetInvocationException || e is ArgumentException)
             {
-                Errors.Add(e.InnerException);
-                Out.WriteLine("Exception in " + c.GetType().Name + "." + name + ": " + e.InnerException);
+                Exception thrown = e.InnerException ?? e;
+                Errors.Add(thrown);
+                Out.WriteLine("Exception in " + c.GetType().Name + "." + name + ": " + thrown);
             }
         }
 
