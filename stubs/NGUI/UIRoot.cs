@@ -12,7 +12,8 @@ public class UIRoot : MonoBehaviour
     {
         get
         {
-            // A root whose object was destroyed without being switched off first is dropped here.
+            // A root dropped without callbacks (Host.Reset) is left out here; a destroyed one is
+            // switched off first, which takes it off the list.
             sList.RemoveAll(root => root == null);
             return sList;
         }
@@ -27,11 +28,6 @@ public class UIRoot : MonoBehaviour
     }
 
     void OnDisable()
-    {
-        sList.Remove(this);
-    }
-
-    void OnDestroy()
     {
         sList.Remove(this);
     }
