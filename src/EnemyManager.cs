@@ -128,7 +128,7 @@ public class EnemyManager : MonoBehaviour
             this.mCheckChasingEnemyCount = false;
 
             // Add time by tracked by enemies.
-            if (this.mChasingCountOfLastFrame == 0 && this.ChasingEnemyCount > 1)
+            if (this.mChasingCountOfLastFrame == 0 && this.ChasingEnemyCount > 0)
             {
                 ++this.mTargetByEnemyTime;
             }

@@ -60,6 +60,7 @@ public class HunterTests : MazeGame
 
         Assert.Equal(AiStateEnum.CHASING, State(hunter));
         Assert.Equal(1, Hunters.ChasingEnemyCount);
+        Assert.Equal(1, Hunters.TargetByEnemyTime);
         Assert.True(hunter.IsRushing);
         Assert.True(hunter.WarningObj.activeSelf);
         Assert.Contains("play sound: lock_on", Output.ToString());
