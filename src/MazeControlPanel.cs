@@ -79,7 +79,7 @@ public class MazeControlPanel : UIBasePanel
 
     /// <summary>
     /// Created anew by each cast and kept so that pause, resume, reset and EnableRushButton can
-    /// switch it. It is null until the first cast, hence the null checks.
+    /// switch it. It is null until the first cast and after a restart, hence the null checks.
     /// </summary>
     private TweenScale mRushMaskTweenScale;
 
@@ -215,9 +215,9 @@ public class MazeControlPanel : UIBasePanel
     }
 
     /// <summary>
-    /// Restart handler. It reshows the panel, restores the button and collapses the mask, then
-    /// stops both timers so a callback from the previous run cannot end an effect or unlock the
-    /// button mid-run.
+    /// Restart handler. It reshows the panel, restores the button and collapses the mask, drops
+    /// the mask tween so that a later resume cannot drain it again, then stops both timers so a
+    /// callback from the previous run cannot end an effect or unlock the button mid-run.
     /// </summary>
     void Reset()
     {
@@ -225,6 +225,7 @@ public class MazeControlPanel : UIBasePanel
         EnableRushButton(true);
 
         ResetMaskScale();
+        mRushMaskTweenScale = null;
 
         if(mRushTimer != null)
         {

@@ -33,6 +33,10 @@ public class MenuTests : GameTest
         Assert.DoesNotContain("CooldownLabel", Look());
         Play("click rush");
         Assert.True(player.IsRushing);
+
+        // a restart in the cooldown leaves no mask that a later pause and resume drains again
+        Play("wait 1", "click PauseButton", "click Restart", "wait 5", "click PauseButton", "click Resume", "wait 1");
+        Assert.Equal(0f, Find<Transform>("DepthMask").localScale.y);
     }
 
     [Fact]
