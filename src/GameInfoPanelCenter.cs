@@ -87,7 +87,7 @@ public class GameInfoPanelCenter : UIBasePanel
         // The indicator hides only if the character can see the enemy and the enemy is either
         // within CLOSE_DISTANCE, or within 27.5 degrees of straight ahead and VISIBLE_DISTANCE.
         if (enemy.DistanceToPlayer <= CLOSE_DISTANCE ||
-            (Mathf.Abs(angle) <= 27.5f && enemy.DistanceToPlayer <= VISIBLE_DISTANCE))
+            (Mathf.Min(angle, 360 - angle) <= 27.5f && enemy.DistanceToPlayer <= VISIBLE_DISTANCE))
         {
             if (GameManager.Instance.Character.IsEnemyVisible(enemy))
             {

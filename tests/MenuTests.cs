@@ -68,6 +68,11 @@ public class MenuTests : GameTest
         Transform indicators = Find<GameInfoPanelCenter>("PanelInGameInfoCenter(Clone)").transform;
         Assert.Equal(4, GameManager.Instance.EnemyManager.Enemies.Count);
         Assert.Equal(new[] { true, true, false, true }, indicators.Cast<Transform>().Select(i => i.gameObject.activeSelf));
+
+        // turned 20 degrees right, the player has the hunter in sight ahead-left: still hidden
+        GameManager.Instance.Character.transform.Rotate(Vector3.up, 20f);
+        Play("wait 0.1");
+        Assert.False(indicators.GetChild(2).gameObject.activeSelf);
     }
 
     [Fact]
