@@ -49,7 +49,7 @@ public class AudioPlayer : MonoBehaviour
 
         if (clip == null) {
             clip = (Resources.Load ("Sounds/" + audioClipName)) as AudioClip;
-            mAudioClips.Add (audioClipName, clip);
+            mAudioClips[audioClipName] = clip;
         }
 
         SoundAudioSource.PlayOneShot (clip);
@@ -66,7 +66,7 @@ public class AudioPlayer : MonoBehaviour
 
         if (clip == null) {
             clip = (Resources.Load ("Sounds/" + audioClipName)) as AudioClip;
-            mAudioClips.Add (audioClipName, clip);
+            mAudioClips[audioClipName] = clip;
         }
 
         MusicAudioSource.clip = clip;
