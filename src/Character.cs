@@ -92,6 +92,8 @@ public class Character : BaseCharacter
         GameManager.Instance.UnRegisterEvent(GameEvent.CHARACTER_MOVE_FORWARD, this);
         GameManager.Instance.UnRegisterEvent(GameEvent.CHARACTER_TURN_LEFT, this);
         GameManager.Instance.UnRegisterEvent(GameEvent.CHARACTER_TURN_RIGHT, this);
+        GameManager.Instance.UnRegisterEvent(GameEvent.CHARACTER_LEFT_FORWARD, this);
+        GameManager.Instance.UnRegisterEvent(GameEvent.CHARACTER_RIGHT_FORWARD, this);
         GameManager.Instance.UnRegisterEvent(GameEvent.MAZE_CONTROL_STRAIGHT_PRESS_ON, this);
         GameManager.Instance.UnRegisterEvent(GameEvent.MAZE_CONTROL_STRAIGHT_PRESS_OFF, this);
         GameManager.Instance.UnRegisterEvent(GameEvent.GAME_STOP, this);
