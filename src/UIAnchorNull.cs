@@ -10,7 +10,7 @@ public class UIAnchorNull : UIBaseAnchor
     {
         Debug.LogWarning("Warning: UIAnchorNull CreateAnchor method is called");
 
-        GameObject anchor = new GameObject("UIAnchorNullObject");
+        GameObject anchor = new GameObject(anchorName);
 
         return anchor.transform;
     }

@@ -116,7 +116,7 @@ public class ComponentTests : GameTest
 
         // without a strategy the creator falls back to UIAnchorNull's bare placeholder
         Transform placeholder = new UIAnchorCreator("Camera", null).GetAnchor("AnchorTop");
-        Assert.Equal("UIAnchorNullObject", placeholder.name);
+        Assert.Equal("AnchorTop", placeholder.name);
         Assert.Same(camera.transform, placeholder.parent);
         Assert.Null(placeholder.GetComponent<UIAnchor>());
     }
