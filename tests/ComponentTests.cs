@@ -1,5 +1,5 @@
-// The components and helpers that the rest of the larger program uses (jobs 22-26 of DESIGN.md),
-// each built on its own GameObject and run by frames.
+// The components and helpers that the rest of the larger program uses, each built on its own
+// GameObject and run by frames.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

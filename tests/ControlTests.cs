@@ -1,5 +1,5 @@
-// Jobs 2 to 6: before play (tutorial page 1 and the countdown), button and stick control, the
-// in-game display, and the reward; with the tutorial's page order and the reward's rules.
+// Before play (tutorial page 1 and the countdown), button and stick control, the in-game display,
+// and the reward; with the tutorial's page order and the reward's rules.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,5 +1,5 @@
-// Jobs 9, 10 and 15 of DESIGN.md: how a game ends (caught, time up) and how the player leaves it,
-// with the result panel and the score sent out; and PlacedHunter, which MenuTests uses too.
+// How a game ends (caught, time up) and how the player leaves it, with the result panel and the
+// score sent out; and PlacedHunter, which MenuTests uses too.
 using UnityEngine;
 using Xunit;
 

@@ -1,5 +1,5 @@
-// Jobs 7 and 8: hunters coming out of the spawn boxes, and what they do; with the rules of their
-// states. Stage 1's map is drawn in MazeTests.
+// Hunters coming out of the spawn boxes, and what they do; with the rules of their states. Stage
+// 1's map is drawn in MazeTests.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 1, a stage's maze from its map; and two rules job 8 rests on: A* over the maze's nodes, and
+// A stage's maze from its map; and two rules the hunters rest on: A* over the maze's nodes, and
 // walls blocking sight. MazeGame holds the helpers that the maze, control and hunter tests share.
 using System.Linq;
 using System.Reflection;

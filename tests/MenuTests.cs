@@ -1,6 +1,5 @@
-// Jobs 11 to 14 and 16 of DESIGN.md: what the player touches during play (the skill button, the
-// pause menu, the top-view map, the debug overlay), the hunter indicators, and the panel cache
-// they all rest on.
+// What the player touches during play (the skill button, the pause menu, the top-view map, the
+// debug overlay), the hunter indicators, and the panel cache they all rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,6 +1,5 @@
-// The ranking, the shop and the services that the rest of the larger program calls (jobs 17-21 of
-// DESIGN.md), and the rules they rest on: the ranking's order and ten slots, skill level-ups and
-// their price, unlock payment.
+// The ranking, the shop and the services that the rest of the larger program calls, and the rules
+// they rest on: the ranking's order and ten slots, skill level-ups and their price, unlock payment.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
