@@ -24,7 +24,7 @@ public class GameInfoPanelCenter : UIBasePanel
 
     void Awake()
     {
-        if ((float)Screen.height / (float)Screen.width > 1.5f)
+        if ((float)Screen.height / Screen.width > 1.5f)
         {
             mIndicatorRectWidth = 140;
             mIndicatorRectHeight = 150;

@@ -110,7 +110,7 @@ public class MazeControlPanel : UIBasePanel
         }
         Transform depthMaskCameraTransform = (Instantiate(Resources.Load(resourceName)) as GameObject).transform;
         depthMaskCameraTransform.parent = UIRoot.list[0].transform;
-        depthMaskCameraTransform.transform.localScale = Vector3.one;
+        depthMaskCameraTransform.localScale = Vector3.one;
 
         // Overwrites the inspector references with children of the spawned prefab. Both prefabs
         // must contain AnchorBottom/PanelMazeControl/Rush Button with Label, CooldownLabel and

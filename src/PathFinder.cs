@@ -303,7 +303,7 @@ public class PathFinder
                 go.tag = "Path";
                 go.layer = LayerMask.NameToLayer("TopView");
                 go.transform.localPosition = sNodes[path[i]].Position;
-                float colorValue = (float)i / (float)path.Count;
+                float colorValue = (float)i / path.Count;
                 go.renderer.material.SetColor("_Color", new Color(colorValue, colorValue, colorValue));
             }
         }

@@ -76,7 +76,7 @@ public class UIAnchorCreator
                 // Centres the anchor on the camera in x and y, and writes its current world z back
                 // as its local z.
                 Vector3 pos = Vector3.zero;
-                pos.z = anchor.transform.position.z;
+                pos.z = anchor.position.z;
                 anchor.localPosition = pos;
             }
         }

@@ -8,8 +8,8 @@ public class UIToggleButton : UICheckbox {
 
 	// Use this for initialization
 	void OnEnable () {
-        if (base.transform.parent != null)
-            mGroup = base.transform.parent.GetComponent<ToggleButtonGroup>();
+        if (transform.parent != null)
+            mGroup = transform.parent.GetComponent<ToggleButtonGroup>();
 	}
 
     void OnClick ()
