@@ -6,7 +6,6 @@ public class CameraScaler : MonoBehaviour {
     void Start()
     {
         Camera camera = GetComponent<Camera>();
-        float screenRatio = 1.33f * Screen.height/Screen.width/2.0f;
-        camera.orthographicSize = screenRatio;
+        camera.orthographicSize = 1.33f * Screen.height/Screen.width/2.0f;
     }
 }

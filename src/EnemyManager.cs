@@ -176,8 +176,7 @@ public class EnemyManager : MonoBehaviour
             return;
         }
 
-        var count = this.mSpawnCount++;
-        var spot = spawnSpots[count % spawnSpots.Count];
+        var spot = spawnSpots[this.mSpawnCount++ % spawnSpots.Count];
         spot.Open();
         AlarmTimer.GetTimer(spot.gameObject).StartTimer(SPAWN_DELAY, () =>
         {

@@ -310,8 +310,7 @@ public class GameManager : MonoBehaviour
 
     public int GetBonusReward()
     {
-        int bonusReward = StageStaticInfoLoader.GetInfoById(Maze.StageId).BonusReward;
-        return bonusReward;
+        return StageStaticInfoLoader.GetInfoById(Maze.StageId).BonusReward;
     }
 
     public void SubmitScore()

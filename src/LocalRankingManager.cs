@@ -109,8 +109,7 @@ public class LocalRankingManager
 
     public Rank GetRank(int level)
     {
-        int rankInInt = PlayerPrefs.GetInt(GetRankKey(level), (int)Rank.NONE);
-        return (Rank)rankInInt;
+        return (Rank)PlayerPrefs.GetInt(GetRankKey(level), (int)Rank.NONE);
     }
 
 	public void SubmitScore(int level, float score)

@@ -19,8 +19,7 @@ public class ResolutionSwitchController : MonoBehaviour
 
         ReplacementAtlas = Resources.Load("Atlases/" + HDAtlasName, typeof(GameObject)) as GameObject;
         if (ReplacementAtlas && ReferenceAtlas) {
-            UIAtlas ReferenceAt = ReferenceAtlas.GetComponent<UIAtlas>();
-            ReferenceAt.replacement = ReplacementAtlas.GetComponent<UIAtlas>();
+            ReferenceAtlas.GetComponent<UIAtlas>().replacement = ReplacementAtlas.GetComponent<UIAtlas>();
         }
 	}
 }

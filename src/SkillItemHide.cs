@@ -34,9 +34,7 @@ public class SkillItemHide : SkillItemData
 
     public override string GetEffectValueDesc(int effectValue)
     {
-        string strDesc = Localization.Localize("SKILL_HIDE_DESC");
-
-        return string.Format(strDesc, effectValue);
+        return string.Format(Localization.Localize("SKILL_HIDE_DESC"), effectValue);
     }
 
     public override void RefreshLocalizeLabels()

@@ -9,25 +9,19 @@ public class StageInspector {
     
     public static bool IsUnlocked(int stageId)
     {
-        bool result = false;
         string unlockKey = STAGE_UNLOCK_PRIFIX + stageId.ToString();
-        if (PlayerPrefs.HasKey(unlockKey))
-        {
-            result = true;
-        }
-        return result;
+        return PlayerPrefs.HasKey(unlockKey);
     }
 
     public static bool IsUserMoneyEnoughUnlock(int stageId)
     {
-        return PlayerData.Money >= StageStaticInfoLoader.GetStageUnlockPriceById(stageId) ? true : false;
+        return PlayerData.Money >= StageStaticInfoLoader.GetStageUnlockPriceById(stageId);
     }
 
     public static bool PayForUnlock(int stageId)
     {
-        var begin = PlayerData.Money;
         var price = StageStaticInfoLoader.GetStageUnlockPriceById(stageId);
-        if (begin >= price)
+        if (PlayerData.Money >= price)
         {           
             PlayerData.Money -= price;
             SetUnlocked(stageId);

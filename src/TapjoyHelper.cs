@@ -83,8 +83,7 @@ public class TapjoyHelper : MonoBehaviour
     public void ConvertCurrencyToMoney(string points)
     {
         Debug.Log("TapjoyHelper:Receive Currency {" + points + "} from Tapjoy");
-        int m = System.Int32.Parse(points);
-        PlayerData.Money += m;
+        PlayerData.Money += int.Parse(points);
 
     }
 

@@ -11,8 +11,6 @@ public class UIPanelCreator
         string panelPath = "UIPrefabs/" + panelName;
         GameObject panelObj = Object.Instantiate(Resources.Load(panelPath)) as GameObject;
         panelObj.SetActive(false);
-        UIBasePanel panel = panelObj.GetComponent<UIBasePanel>();
-
-        return panel;
+        return panelObj.GetComponent<UIBasePanel>();
     }
 }
