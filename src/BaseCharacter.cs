@@ -210,11 +210,11 @@ public abstract class BaseCharacter : MonoBehaviour
         }
 
         var mazeRef = GameManager.Instance.Maze;
-        int temp;
-        if (mazeRef.IsWalkable(this.Direction, this.CurrentNodeIndex, out temp))
+        int nextNodeIndex;
+        if (mazeRef.IsWalkable(this.Direction, this.CurrentNodeIndex, out nextNodeIndex))
         {
             this.IsMoving = true;
-            this.CurrentNodeIndex = temp;
+            this.CurrentNodeIndex = nextNodeIndex;
             this.mAudioSource.PlayOneShot(this.mFootstepSound);
             this.mAudioSource.pitch = this.IsRushing ? this.RunSpeed : this.WalkSpeed;
             this.mTargetPos = this.transform.localPosition + this.transform.forward;

@@ -180,8 +180,8 @@ public class EnemyManager : MonoBehaviour
         spot.Open();
         AlarmTimer.GetTimer(spot.gameObject).StartTimer(SPAWN_DELAY, () =>
         {
-            var prefab = Instantiate(Resources.Load("Prefabs/Character/Enemy")) as GameObject;
-            var enemy = prefab.GetComponent<Enemy>();
+            var enemyObject = Instantiate(Resources.Load("Prefabs/Character/Enemy")) as GameObject;
+            var enemy = enemyObject.GetComponent<Enemy>();
             this.Enemies.Add(enemy);
             enemy.Init(spot);
         });

@@ -42,8 +42,8 @@ public class GameManager : MonoBehaviour
         {
             if (sInstance == null && !IsQuit)
             {
-                GameObject sManagerObject = new GameObject("GameManager");
-                sInstance = sManagerObject.AddComponent<GameManager>();
+                GameObject managerObject = new GameObject("GameManager");
+                sInstance = managerObject.AddComponent<GameManager>();
             }
             
             return sInstance;

@@ -125,7 +125,7 @@ public class MazeLoader : MonoBehaviour {
 		Maze.Node node = null;
 		for (int i = 0; i < mapFile.height; i++) {
 			for(int j = 0; j < mapFile.width; j++) {
-				int map_index = (int)Mathf.Round (mapFile.GetPixel (j, i).a * 255);
+				int mapCode = (int)Mathf.Round (mapFile.GetPixel (j, i).a * 255);
 				
 				// ground floor
 				floor = Object.Instantiate (mazeFloorResource) as GameObject;
@@ -141,17 +141,17 @@ public class MazeLoader : MonoBehaviour {
 				position = new Vector3 (j, 0, -i);
 				node = maze.Nodes[nodeIndex];
 
-				if (map_index >= MazeData.TREE_N) {
+				if (mapCode >= MazeData.TREE_N) {
 					// obstacle
 					if (!node.IsBlocked) {
-						int prefabId = (map_index / 10) * 10;
+						int prefabId = (mapCode / 10) * 10;
 						string prefab = sPrefabs [prefabId];
-						GameObject obstacle = mObjectFactory [prefabId] (maze, nodeIndex, position, 90 * (map_index % 10), prefab);
+						GameObject obstacle = mObjectFactory [prefabId] (maze, nodeIndex, position, 90 * (mapCode % 10), prefab);
 						obstacle.layer = LayerMask.NameToLayer ("Obstacle");
 						obstacle.AddComponent<BoxCollider>();
 					}
 					
-				} else if (map_index == MazeData.WALL){
+				} else if (mapCode == MazeData.WALL){
 					// wall
 					wall = (GameObject)Object.Instantiate (mazeWallResource);
 					wall.transform.localPosition = position;
@@ -160,7 +160,7 @@ public class MazeLoader : MonoBehaviour {
 					wall.layer = LayerMask.NameToLayer("Obstacle");
 					wall.AddComponent<BoxCollider>();
 					node.IsBlocked = true;
-				} else if (map_index == MazeData.START) {
+				} else if (mapCode == MazeData.START) {
 					maze.StartNodeIndex = nodeIndex;
 				}
 				

@@ -15,11 +15,11 @@ public class SkillDataLoader : MonoBehaviour
         {
             shopDatas = new Dictionary<int, SkillItemData>();
 
-            SkillItemData action1 = new SkillItemHide();
-            shopDatas.Add(action1.ID, action1);
+            SkillItemData hideItem = new SkillItemHide();
+            shopDatas.Add(hideItem.ID, hideItem);
 
-            SkillItemData action2 = new SkillItemRush();
-            shopDatas.Add(action2.ID, action2);
+            SkillItemData rushItem = new SkillItemRush();
+            shopDatas.Add(rushItem.ID, rushItem);
         }
     }
 

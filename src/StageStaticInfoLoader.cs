@@ -6,16 +6,16 @@ using System.Collections.Generic;
 /// </summary>
 public class StageStaticInfoLoader {
 
-    private static Dictionary<int, StageStaticInfo> mInfo = null;
+    private static Dictionary<int, StageStaticInfo> sInfo = null;
 
     static public StageStaticInfo GetInfoById(int stageId)
     {
         Load();
 
         StageStaticInfo info = null;
-        if (mInfo.ContainsKey(stageId))
+        if (sInfo.ContainsKey(stageId))
         {
-            info = mInfo[stageId];
+            info = sInfo[stageId];
         }
         return info;
     }
@@ -59,9 +59,9 @@ public class StageStaticInfoLoader {
     /// </summary>
     static private void Load()
     {
-        if (mInfo == null)
+        if (sInfo == null)
         {
-            mInfo = new Dictionary<int, StageStaticInfo>();
+            sInfo = new Dictionary<int, StageStaticInfo>();
             AddNewStageInfo(1, 0, 0, 2, 180, 100000);
             AddNewStageInfo(2, 500000, 50, 1, 240, 200000);
             AddNewStageInfo(3, 1000000, 100, 2, 300, 400000);
@@ -77,6 +77,6 @@ public class StageStaticInfoLoader {
         info.DefaultEnemyCount = defaultEnemyCount;
         info.GameTime = gameTime;
         info.BonusReward = bonusReward;
-        mInfo.Add(stageId, info);
+        sInfo.Add(stageId, info);
     }
 }

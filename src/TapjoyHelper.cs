@@ -10,8 +10,8 @@ public class TapjoyHelper : MonoBehaviour
 		{
 			if (null == sInstance)
 			{
-				GameObject sManagerObject = new GameObject("TapjoyHelper");
-				sInstance = sManagerObject.AddComponent<TapjoyHelper>();
+				GameObject managerObject = new GameObject("TapjoyHelper");
+				sInstance = managerObject.AddComponent<TapjoyHelper>();
 			}
 
 			return sInstance;

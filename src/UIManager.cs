@@ -54,8 +54,8 @@ public class UIManager : MonoBehaviour
             // itself and been marked to survive scene loads by the time this line returns.
             if (sInstance == null)
             {
-                GameObject instance = new GameObject("UIManager");
-                sInstance = instance.AddComponent<UIManager>();
+                GameObject managerObject = new GameObject("UIManager");
+                sInstance = managerObject.AddComponent<UIManager>();
             }
             return sInstance;
         }
