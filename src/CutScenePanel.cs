@@ -42,10 +42,10 @@ public class CutScenePanel : UIBasePanel
         tween.callWhenFinished = "SpawnCutSceneStay";
 
 
-        if (!TutorialPage.IsRead(2))
+        if (!TutorialPage.IsRead((int)TutorialPage.PAGE.HUNTER_RELEASED))
         {
             TutorialPage.TutorialData tutorialData = new TutorialPage.TutorialData();
-            tutorialData.Index = 2;
+            tutorialData.Index = (int)TutorialPage.PAGE.HUNTER_RELEASED;
             UIManager.Instance.ShowPanel("TutorialPage", "AnchorCenter", tutorialData);
         }
     }

@@ -92,10 +92,10 @@ public class GameInfoPanel : UIBasePanel
         WarningWord.enabled = true;
         // Tutorial page index 3 opens whenever a warning shows, until TutorialPage reports that
         // page as read.
-        if (!TutorialPage.IsRead(3))
+        if (!TutorialPage.IsRead((int)TutorialPage.PAGE.TARGETED))
         {
             TutorialPage.TutorialData tutorialData = new TutorialPage.TutorialData();
-            tutorialData.Index = 3;
+            tutorialData.Index = (int)TutorialPage.PAGE.TARGETED;
             UIManager.Instance.ShowPanel("TutorialPage", UIAnchorName.CENTER, tutorialData);
         }
     }

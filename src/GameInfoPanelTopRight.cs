@@ -33,7 +33,7 @@ public class GameInfoPanelTopRight : UIBasePanel
         MovableDirection direction = GameManager.Instance.Character.Direction;
         // Each facing step is a quarter turn. For example, an enum value of 1 gives (4 - 1) × -90
         // = -270 degrees, the same as 90.
-        mTargetQuat = Quaternion.Euler(0, 0, (4 - (int)direction) * (-90f));
+        mTargetQuat = Quaternion.Euler(0, 0, ((int)MovableDirection.DIRECTION_COUNT - (int)direction) * (-90f));
     }
 
     private void ResetNorthArrow()

@@ -288,7 +288,7 @@ public class MazeControlPanel : UIBasePanel
         Vector3 originScale = RushButton.transform.FindChild("Background").localScale;
         originScale.y *= 2;
         RushDepthMask.localScale = originScale;
-        mRushMaskTweenScale = TweenScale.Begin(RushDepthMask.gameObject, 30, new Vector3(originScale.x, 0, originScale.z));
+        mRushMaskTweenScale = TweenScale.Begin(RushDepthMask.gameObject, RUSH_COOL_DOWN, new Vector3(originScale.x, 0, originScale.z));
         // The same button timer is restarted inside its own callback for the remaining wait, which
         // chains effect time and lock time.
         mRushTimer = AlarmTimer.GetTimer(RushButton);
@@ -337,7 +337,7 @@ public class MazeControlPanel : UIBasePanel
         Vector3 originScale = RushButton.transform.FindChild("Background").localScale;
         originScale.y *= 2;
         RushDepthMask.localScale = originScale;
-        mRushMaskTweenScale = TweenScale.Begin(RushDepthMask.gameObject, 30, new Vector3(originScale.x, 0, originScale.z));
+        mRushMaskTweenScale = TweenScale.Begin(RushDepthMask.gameObject, HIDE_COOL_DOWN, new Vector3(originScale.x, 0, originScale.z));
         mRushTimer = AlarmTimer.GetTimer(RushButton);
         mRushTimer.StartTimer(mHideUsage,
         delegate

@@ -8,7 +8,7 @@ public class MyTestButton : MonoBehaviour
     void OnClick()
     {
         TutorialPage.TutorialData data = new TutorialPage.TutorialData();
-        data.Index = 1;
+        data.Index = (int)TutorialPage.PAGE.BASIC_UI;
         data.IsFullVer = true;
         UIManager.Instance.ShowPanel("TutorialPage", "AnchorCenter", data);
     }

@@ -38,7 +38,7 @@ public class PauseMenu : MonoBehaviour
             // Opens tutorial page 1 in its full version while the pause panel stays open beneath
             // it.
             TutorialPage.TutorialData data = new TutorialPage.TutorialData();
-            data.Index = 1;
+            data.Index = (int)TutorialPage.PAGE.BASIC_UI;
             data.IsFullVer = true;
             UIManager.Instance.ShowPanel("TutorialPage", "AnchorCenter", data);
         }

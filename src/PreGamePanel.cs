@@ -81,10 +81,10 @@ public class PreGamePanel : MonoBehaviour
         // disables this one.
         mMainCamera = Camera.main;
         // 如果還沒看過操作教學就先呼叫操作教學
-        if (!TutorialPage.IsRead(1))
+        if (!TutorialPage.IsRead((int)TutorialPage.PAGE.BASIC_UI))
         {
             TutorialPage.TutorialData data = new TutorialPage.TutorialData();
-            data.Index = 1;
+            data.Index = (int)TutorialPage.PAGE.BASIC_UI;
             UIManager.Instance.ShowPanel("TutorialPage", "AnchorCenter", data);
         }
         else

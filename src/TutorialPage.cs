@@ -148,7 +148,7 @@ public class TutorialPage : UIBasePanel {
         else {
 
             string targetName = PAGE_PREFIX + index;
-            if (IsStickControl() == true && index == 1)
+            if (IsStickControl() == true && index == (int)PAGE.BASIC_UI)
             {
                 targetName = PAGE_PREFIX + index + "_1";
             }
@@ -178,7 +178,7 @@ public class TutorialPage : UIBasePanel {
         if (PlayerPrefs.HasKey("PLAYER_SETTING_CONTROL" ))
         {
             int value = PlayerPrefs.GetInt ("PLAYER_SETTING_CONTROL");
-            if (value == 0) //STICK
+            if (value == (int)StageInfo.ControlSetting.STICK)
             {
                 return true;
             }
